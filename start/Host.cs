@@ -38,8 +38,8 @@ public static class Host
             Engine.keys.Add(Enum.Parse<KeyCode>(words[1]));
             Engine.Frame();
         }
-        else if (words[0] == "call" && GameObject.Find(words[1]))
-            foreach (Component c in GameObject.Find(words[1]).components)
+        else if (words[0] == "call" && GameObject.Find(words[1]) is GameObject target)
+            foreach (Component c in target.components)
                 c.GetType().GetMethod(words[2])?.Invoke(c, null);
         else if (line == "scene")
             foreach (GameObject root in Engine.Roots())
