@@ -46,7 +46,7 @@ public static class Host
                 Print(root, "");
         else if (line != "")
         {
-            Button button = Engine.Scene().Select(g => g.GetComponent<Button>()).FirstOrDefault(b => b && b.enabled && b.gameObject.name == line);
+            Button button = Engine.Scene().Components<Button>().FirstOrDefault(b => b.enabled && b.gameObject.name == line);
             if (!button)
             {
                 Console.WriteLine("no such button or command: " + line);

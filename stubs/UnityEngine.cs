@@ -57,7 +57,7 @@ namespace UnityEngine
         }
 
         public static T FindObjectOfType<T>() where T : Object =>
-            Engine.Scene().SelectMany(g => g.components).OfType<T>().FirstOrDefault();
+            Engine.Scene().Components<T>().FirstOrDefault();
 
         public static void DontDestroyOnLoad(Object target) => ((GameObject)target).keep = true;
     }
@@ -92,7 +92,7 @@ namespace UnityEngine
         }
 
         public T GetComponent<T>() => components.OfType<T>().FirstOrDefault();
-        public T GetComponentInChildren<T>() => Objects(false).SelectMany(g => g.components).OfType<T>().FirstOrDefault();
+        public T GetComponentInChildren<T>() => Objects(false).Components<T>().FirstOrDefault();
 
         public T AddComponent<T>() where T : Component
         {
@@ -131,7 +131,7 @@ namespace UnityEngine
         public GameObject gameObject => go;
         public Transform transform => go.transform;
         public T GetComponent<T>() => go.GetComponent<T>();
-        public T[] GetComponentsInChildren<T>() => go.Objects(false).SelectMany(g => g.components).OfType<T>().ToArray();
+        public T[] GetComponentsInChildren<T>() => go.Objects(false).Components<T>().ToArray();
     }
 
     public class Behaviour : Component
@@ -437,6 +437,7 @@ namespace UnityEngine
 
         internal static IEnumerable<GameObject> Roots() => all.Where(g => g.transform.parent == null && !g.prefab).ToList();
         internal static IEnumerable<GameObject> Scene() => Roots().SelectMany(g => g.Objects(false));
+        internal static IEnumerable<T> Components<T>(this IEnumerable<GameObject> objects) => objects.SelectMany(g => g.components).OfType<T>();
 
         // A new start: nothing left of the last one.
         internal static void Reset(Action<string> builder)
@@ -462,7 +463,7 @@ namespace UnityEngine
                 Wake(go);
         }
 
-        internal static void Wake(GameObject go) => Wake(go.Objects(false).SelectMany(g => g.components).OfType<MonoBehaviour>());
+        internal static void Wake(GameObject go) => Wake(go.Objects(false).Components<MonoBehaviour>());
 
         internal static void Wake(IEnumerable<MonoBehaviour> behaviours)
         {
@@ -537,7 +538,7 @@ namespace UnityEngine
         // One frame: Starts, Updates, physics, due Invokes, coroutines, then a pending scene load.
         public static void Frame()
         {
-            List<MonoBehaviour> behaviours = Scene().SelectMany(g => g.components).OfType<MonoBehaviour>().Where(b => b.enabled).ToList();
+            List<MonoBehaviour> behaviours = Scene().Components<MonoBehaviour>().Where(b => b.enabled).ToList();
             foreach (MonoBehaviour b in behaviours.Where(b => b && !b.started))
             {
                 b.started = true;
@@ -545,7 +546,7 @@ namespace UnityEngine
             }
             foreach (MonoBehaviour b in behaviours.Where(b => b && b.gameObject.activeInHierarchy))
                 Send(b, "Update");
-            foreach (Rigidbody r in Scene().SelectMany(g => g.components).OfType<Rigidbody>())
+            foreach (Rigidbody r in Scene().Components<Rigidbody>())
             {
                 r.velocity = r.velocity * Math.Max(0, 1 - r.drag * step);
                 r.transform.position += r.velocity * step;
