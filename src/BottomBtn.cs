@@ -73,7 +73,7 @@ public class BottomBtn : MonoBehaviour
     {
         while (true)
         {
-            if (rt_scrollRect.eulerAngles.y > 89.9f && rt_rightButton.eulerAngles.y < -89.9f)
+            if (rt_scrollRect.eulerAngles.y > 89.9f && rt_rightButton.eulerAngles.y < 270.1f)
             {
                 break;
             }

@@ -38,8 +38,10 @@ public class UpdateSettingsV2 : MonoBehaviour {
 }
 
  /// <summary>
- /// Plain class, not a component. It holds the random velocity copied onto every smoke emitter.
+ /// Plain class, not a component, serializable so that the scene fills it. It holds the random velocity copied onto
+ /// every smoke emitter.
  /// </summary>
+ [System.Serializable]
  public class SmokeSettingsClass {
 	public Vector3 randomVelocity;
 }

@@ -185,7 +185,8 @@ public static class Host
         settings.rocket = rocket;
         settings.smokeEffects = new[] { rocket.smokeTrail.GetComponent<ParticleEmitter>() };
         settings.glowEffects = new[] { rocket.glow.gameObject };
-        settings.smokeSetting = new SmokeSettingsClass { randomVelocity = new Vector3(0.5f, 1, 0.5f) };
+        // The scene holds smokeSetting only where the serializer made it.
+        settings.smokeSetting?.randomVelocity = new Vector3(0.5f, 1, 0.5f);
         settings.glowGrow = 0.3f;
 
         Add<ShareRECTest>("ShareRECTest");

@@ -104,13 +104,17 @@ namespace UnityEngine
 
         public static GameObject Find(string name) => Engine.Scene().FirstOrDefault(g => g.name == name);
 
-        // Public arrays start empty, as Unity's serializer gives them.
+        // Public arrays start empty, and public fields of serializable classes as new ones, as Unity's serializer gives
+        // them; fields of other classes stay null.
         internal Component Add(Type t)
         {
             Component c = (Component)Activator.CreateInstance(t, true);
             c.go = this;
-            foreach (FieldInfo f in t.GetFields().Where(f => f.FieldType.IsArray && f.GetValue(c) == null))
-                f.SetValue(c, Array.CreateInstance(f.FieldType.GetElementType(), 0));
+            foreach (FieldInfo f in t.GetFields().Where(f => f.GetValue(c) == null))
+                if (f.FieldType.IsArray)
+                    f.SetValue(c, Array.CreateInstance(f.FieldType.GetElementType(), 0));
+                else if (f.FieldType.IsSerializable && f.FieldType.GetConstructor(Type.EmptyTypes) != null)
+                    f.SetValue(c, Activator.CreateInstance(f.FieldType));
             components.Add(c);
             return c;
         }
