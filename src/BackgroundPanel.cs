@@ -1,5 +1,4 @@
 using UnityEngine;
-using System.Collections.Generic;
 using UnityEngine.UI;
 
 /// <summary>
@@ -21,8 +20,6 @@ public class BackgroundPanel : MonoBehaviour {
     public Button[] btns;
 
     public GameObject panel_root;
-
-    static Dictionary<string, int> dm;
 
     /// <summary>
     /// OnEnable can run before Start, so btns is filled here if it is still empty.

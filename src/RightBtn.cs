@@ -1,5 +1,4 @@
 using UnityEngine;
-using System.Collections.Generic;
 using UnityEngine.UI;
 
 /// <summary>
@@ -30,8 +29,6 @@ public class RightBtn : MonoBehaviour {
     public Image recSprite;
 
     bool startRec;
-
-    static Dictionary<string, int> dp;
 
     /// <summary>
     /// True starts blinking recSprite every 0.5 s. False cancels every Invoke on this component and
