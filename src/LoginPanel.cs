@@ -23,11 +23,11 @@ public class LoginPanel : MonoBehaviour {
         logoRoot.gameObject.SetActive(false);
         splashRoot.gameObject.SetActive(true);
 
-        Invoke("LoadSence",splashTime);        
+        Invoke("LoadScene",splashTime);        
     }
 
-    //from logo to sence
-    void LoadSence()
+    //from logo to scene
+    void LoadScene()
     {
         Application.LoadLevel(SCENE_PLAY);
     }

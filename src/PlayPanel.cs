@@ -45,7 +45,7 @@ public class PlayPanel : MonoBehaviour
             {
                 Debug.LogError("index ----: " + index);
                 // Converts to 0-based: button "1" runs case 0.
-                Lanuch(index - 1);
+                Launch(index - 1);
             });
         }
     }
@@ -62,7 +62,7 @@ public class PlayPanel : MonoBehaviour
         currentFirework.transform.localRotation = Quaternion.Euler(new Vector3(-90, 0, 0));
     }
 
-    void Lanuch(int index)
+    void Launch(int index)
     {
         // Only one prefab firework exists at a time; any tap, rocket launches included, removes
         // it.
