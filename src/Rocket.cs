@@ -31,7 +31,7 @@ public class Rocket : MonoBehaviour {
 		}
 		else
 			return;
-		Invoke("_Invoke",Random.Range(timeMin,timeMax));
+		Invoke("Explode",Random.Range(timeMin,timeMax));
 	}
 	void Update () 
 	{
@@ -45,7 +45,7 @@ public class Rocket : MonoBehaviour {
 	}
 	void Start () {
 	}
-	void _Invoke(){
+	void Explode(){
 		// Explosion prefabs are numbered from 1, so _index 0 loads FX_fireWork_1.
 		if (Resources.Load ("Explosions/FX_fireWork_" + (_index + 1)) == null) {
 			Debug.Log ("_index : " + _index);
