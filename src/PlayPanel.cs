@@ -54,8 +54,7 @@ public class PlayPanel : MonoBehaviour
     {
         // Cases 12-16 map to newFireworks[0..4], so the array needs at least five entries.
         index -= 12;
-        GameObject copy = Instantiate(newFireworks[index]);
-        currentFirework = copy;
+        currentFirework = Instantiate(newFireworks[index]);
         // There is no parent, so these are world values: 8 down and 160 ahead on z. The -90 on x
         // turns the local forward to point up.
         currentFirework.transform.localPosition = new Vector3(0, -8, 160);

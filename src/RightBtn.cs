@@ -102,10 +102,9 @@ public class RightBtn : MonoBehaviour {
                 WapsAd.Instance.FeefBack();               
                 break;
             case BTN_AD:
-                // num is 0-9, so only 9 (one in ten) picks WapsAd. The banner is hidden in both
+                // Range gives 0-9, so only 9 (one in ten) picks WapsAd. The banner is hidden in both
                 // cases.
-                int num = UnityEngine.Random.Range(0, 10);
-                if (num > 8)
+                if (UnityEngine.Random.Range(0, 10) > 8)
                 {
                     WapsAd.Instance.ShowAd();
                 }
